@@ -75,7 +75,6 @@ public class AchiveCondition
         // are not sent to the service.
         if (Complited && achievement.completed) return;
 
-        _achievement = achievement;
         if (achievement.isIncremental)
         {
             // For incremental achievements the higher side wins. Service 7 against local 4 raises
@@ -104,5 +103,8 @@ public class AchiveCondition
                 }
             }
         }
+        // Set only after the local value has caught up, so the service's own lead is not sent
+        // back to it; later stat changes reach the service.
+        _achievement = achievement;
     }
 }

@@ -58,6 +58,7 @@ public class AchiveView : MonoBehaviour
     private void Unequip()
     {
         SingletonMonobeh<EquipManager>.Instance.EquipDefault();
+        SingletonMonobeh<AchiveViewsList>.Instance.MarkEquiped(null);
     }
     public void SetAchive(IAchievement achievement)
     {
@@ -141,9 +142,8 @@ public class AchiveView : MonoBehaviour
 
     public void SetRandomState()
     {
-        // Integer Random.Range excludes the upper bound, giving 0 to 3. A value that matches no
-        // case leaves the buttons and alphas unchanged.
-        SetStatus((EquipButtonType)UnityEngine.Random.Range(0, 4));
+        // Integer Random.Range excludes the upper bound, giving 0 to 2: one of the three states.
+        SetStatus((EquipButtonType)UnityEngine.Random.Range(0, 3));
     }
 
     public void SetStatus(EquipButtonType status)

@@ -89,6 +89,7 @@ public class Character : SingletonMonobeh<Character>
                     // SetNotBusy.
                     _isBusy = true;
                     _boyState = BoyState.WaitForAttack;
+                    SingletonMonobeh<InGameMessage>.Instance.SetMessage(InGameMessageType.SHOW_SHOOT);
                 }
                 else
                 {
@@ -204,12 +205,4 @@ public class Character : SingletonMonobeh<Character>
     {
         _isBusy = false;
     }
-}
-
-public enum BoyState
-{
-    WaitForTurn,
-    WaitForSwim,
-    WaitForAttack,
-    Dead
 }

@@ -1,7 +1,6 @@
 namespace Com.Google.Android.Gms.Games.Stats
 {
     using Com.Google.Android.Gms.Common.Api;
-    using Com.Google.Android.Gms.Stats;
 
     /// <summary>
     /// <para>Contains methods to manage the current player's statistics. For instructions, check out this solution.</para>
