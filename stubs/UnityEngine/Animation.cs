@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         internal readonly Dictionary<string, AnimatorState> states = new Dictionary<string, AnimatorState>();
 
-        /// <summary>A state with a next state moves on to it after length seconds.</summary>
+        /// <summary>A state with a length and a next state moves on to it after length seconds.</summary>
         public AnimatorState AddState(string stateName, float length = 0, string next = null, params StateMachineBehaviour[] behaviours)
         {
             return states[stateName] = new AnimatorState { name = stateName, length = length, next = next, behaviours = behaviours };
@@ -104,7 +104,7 @@ namespace UnityEngine
                     gameObject.components.ForEach(c => PlayerLoop.Call(c, functionName));
                 }
             }
-            if (_state == state && state.next != null && _stateTime >= state.length)
+            if (_state == state && state.next != null && state.length > 0 && _stateTime >= state.length)
             {
                 Enter(state.next);
             }

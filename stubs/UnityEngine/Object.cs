@@ -9,8 +9,9 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
         internal bool destroyed;
+
+        public virtual string name { get; set; }
 
         private static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 
@@ -141,6 +142,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
