@@ -110,7 +110,6 @@ public static class GameScene
             var model = new AchiveModel { title = _achievements[i].title, desc = _achievements[i].desc, id = _achievements[i].id, buyable = _achievements[i].id == GPGSIds.achievement_nightmare_diver };
             var card = Make("Card" + i, list.transform, typeof(AchiveView));
             var buy = Make("Buy" + i, card.transform, typeof(Button), typeof(IAPButton));
-            buy.GetComponent<IAPButton>().productId = "nightmare_diver";
             Set(card.GetComponent<AchiveView>(), "_achiveModel", model, "_progressText", Make("Progress" + i, card.transform, typeof(Text)).GetComponent<Text>(),
                 "_image", Make("Icon" + i, card.transform, typeof(Image)).GetComponent<Image>(), "_bg", Make("Background" + i, card.transform, typeof(Image)).GetComponent<Image>(),
                 "_slider", Make("Slider" + i, card.transform, typeof(Slider)).GetComponent<Slider>(),

@@ -40,6 +40,26 @@ public class SceneRuleTests
     }
 
     [Fact]
+    public void TheHitStreakEndsAfterATurnWithoutAHit()
+    {
+        Scene.Load();
+        var game = SingletonMonobeh<GameManager>.Instance;
+        foreach (var step in "h t h t t h t h t h")
+        {
+            if (step == 'h')
+            {
+                game.OctopusHited();
+            }
+            else if (step == 't')
+            {
+                game.CharacterEndTurn();
+            }
+        }
+        Assert.Equal(3, PlayerPrefs.GetInt("maxHitsInRow"));
+        Assert.Equal(5, PlayerPrefs.GetInt("totalTurns"));
+    }
+
+    [Fact]
     public void TheSixthOctopusTurnAddsNoTentacle()
     {
         Scene.Load();

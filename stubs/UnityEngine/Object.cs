@@ -84,7 +84,6 @@ namespace UnityEngine
 
         public Transform transform { get; }
         public GameObject gameObject => this;
-        public bool activeSelf => _active;
         public bool activeInHierarchy => _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public T AddComponent<T>() where T : Component => (T)Add(typeof(T));

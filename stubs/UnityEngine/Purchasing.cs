@@ -7,7 +7,6 @@ namespace UnityEngine.Purchasing
 {
     public class IAPButton : MonoBehaviour
     {
-        public string productId;
     }
 
     public class Product
