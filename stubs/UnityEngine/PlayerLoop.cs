@@ -187,29 +187,10 @@ namespace UnityEngine
         /// <summary>Copies serialized fields; references inside the copied tree point at the copy.</summary>
         internal static void CopyFields(object source, object copy, Dictionary<Object, Object> map)
         {
-            object Map(object value) => value is Object o && map.TryGetValue(o, out var mapped) ? mapped : value;
             foreach (var f in Fields(source.GetType()))
             {
                 var value = f.GetValue(source);
-                if (value is Array array)
-                {
-                    var copied = Array.CreateInstance(f.FieldType.GetElementType(), array.Length);
-                    for (int i = 0; i < array.Length; i++)
-                    {
-                        copied.SetValue(Map(array.GetValue(i)), i);
-                    }
-                    value = copied;
-                }
-                else if (value is IList list && f.FieldType.IsGenericType)
-                {
-                    var copied = (IList)Activator.CreateInstance(f.FieldType);
-                    foreach (var item in list)
-                    {
-                        copied.Add(Map(item));
-                    }
-                    value = copied;
-                }
-                f.SetValue(copy, Map(value));
+                f.SetValue(copy, value is Object o && map.TryGetValue(o, out var mapped) ? mapped : value);
             }
         }
     }
