@@ -9,13 +9,6 @@ using Xunit;
 /// <summary>One short test a job (DESIGN.md), through the example's scene.</summary>
 public class JobTests
 {
-    private static PlayGamesAchievement Service(string id)
-    {
-        PlayGamesAchievement found = null;
-        PlayGamesPlatform.Instance.LoadAchievements(all => found = all.Cast<PlayGamesAchievement>().Single(a => a.id == id));
-        return found;
-    }
-
     private static string Console(Action action)
     {
         var writer = new StringWriter();
@@ -162,9 +155,9 @@ public class JobTests
             PlayGamesPlatform.Instance.IncrementAchievement(GPGSIds.achievement_fall_into, 120, null);
             PlayGamesPlatform.Instance.ReportScore(70, GPGSIds.leaderboard_maximum_score, null);
         });
-        Assert.Equal(5, Service(GPGSIds.achievement_true_faith).currentSteps);
+        Assert.Equal(5, Scene.Service(GPGSIds.achievement_true_faith).currentSteps);
         Assert.Equal("120 / 200", Scene.Text("Progress1"));
-        Assert.Equal(120, Service(GPGSIds.achievement_fall_into).currentSteps);
+        Assert.Equal(120, Scene.Service(GPGSIds.achievement_fall_into).currentSteps);
         Scene.Do("click Play");
         Assert.Equal("HIGH SCORE: 70", Scene.Text("Record"));
     }
@@ -192,7 +185,7 @@ public class JobTests
         Assert.True(Scene.Shows("Equip6"));
         Assert.False(Scene.Shows("Buy6"));
         Assert.Equal("1 / 1", Scene.Text("Progress6"));
-        Assert.True(Service(GPGSIds.achievement_nightmare_diver).completed);
+        Assert.True(Scene.Service(GPGSIds.achievement_nightmare_diver).completed);
     }
 
     [Fact]

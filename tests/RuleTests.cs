@@ -18,13 +18,6 @@ public class RuleTests
         PlayGamesPlatform.InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
     }
 
-    private static PlayGamesAchievement Service(string id)
-    {
-        PlayGamesAchievement found = null;
-        PlayGamesPlatform.Instance.LoadAchievements(all => found = all.Cast<PlayGamesAchievement>().Single(a => a.id == id));
-        return found;
-    }
-
     [Fact]
     public void ProgressIsCappedAtTheTargetAndCompletesAtTheThreshold()
     {
@@ -43,16 +36,16 @@ public class RuleTests
     {
         var stat = new IntValuePrefs("stat");
         var condition = new AchiveCondition("inc", stat, 10);
-        condition.SetAchive(Service("inc"));
+        condition.SetAchive(Scene.Service("inc"));
         stat.Value = 3;
         stat.Value = 5;
-        Assert.Equal(5, Service("inc").currentSteps);
+        Assert.Equal(5, Scene.Service("inc").currentSteps);
 
         // A local lead increments the service by the difference.
         var lead = new IntValuePrefs("lead") { Value = 7 };
         PlayGamesPlatform.DefineAchievements(new PlayGamesAchievement { id = "inc", isIncremental = true, totalSteps = 10, currentSteps = 4 });
-        new AchiveCondition("inc", lead, 10).SetAchive(Service("inc"));
-        Assert.Equal(7, Service("inc").currentSteps);
+        new AchiveCondition("inc", lead, 10).SetAchive(Scene.Service("inc"));
+        Assert.Equal(7, Scene.Service("inc").currentSteps);
     }
 
     [Fact]
@@ -60,11 +53,11 @@ public class RuleTests
     {
         PlayGamesPlatform.DefineAchievements(new PlayGamesAchievement { id = "inc", isIncremental = true, totalSteps = 10, currentSteps = 7 });
         var stat = new IntValuePrefs("stat") { Value = 4 };
-        new AchiveCondition("inc", stat, 10).SetAchive(Service("inc"));
+        new AchiveCondition("inc", stat, 10).SetAchive(Scene.Service("inc"));
         Assert.Equal(7, stat.Value);
-        Assert.Equal(7, Service("inc").currentSteps);
+        Assert.Equal(7, Scene.Service("inc").currentSteps);
         stat.Value = 8;
-        Assert.Equal(8, Service("inc").currentSteps);
+        Assert.Equal(8, Scene.Service("inc").currentSteps);
     }
 
     [Fact]
@@ -72,12 +65,12 @@ public class RuleTests
     {
         PlayGamesPlatform.Instance.UnlockAchievement("one", null);
         var stat = new IntValuePrefs("stat");
-        new AchiveCondition("one", stat, 1).SetAchive(Service("one"));
+        new AchiveCondition("one", stat, 1).SetAchive(Scene.Service("one"));
         Assert.Equal(1, stat.Value);
 
         PlayGamesPlatform.DefineAchievements(new PlayGamesAchievement { id = "one", totalSteps = 1 });
-        new AchiveCondition("one", stat, 1).SetAchive(Service("one"));
-        Assert.True(Service("one").completed);
+        new AchiveCondition("one", stat, 1).SetAchive(Scene.Service("one"));
+        Assert.True(Scene.Service("one").completed);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
@@ -32,6 +33,14 @@ public static class Scene
         GameScene.Show().Split(Environment.NewLine).FirstOrDefault(l => l.StartsWith(name + ": "))?.Substring(name.Length + 2);
 
     public static bool Shows(string button) => GameScene.Show().Split(Environment.NewLine).Contains("[" + button + "]");
+
+    /// <summary>A copy of the service's achievement.</summary>
+    public static PlayGamesAchievement Service(string id)
+    {
+        PlayGamesAchievement found = null;
+        PlayGamesPlatform.Instance.LoadAchievements(all => found = all.Cast<PlayGamesAchievement>().Single(a => a.id == id));
+        return found;
+    }
 
     public static Character Boy => SingletonMonobeh<Character>.Instance;
 
