@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 

@@ -55,7 +55,7 @@ namespace UnityEngine
                 foreach (var behaviour in go.components.OfType<MonoBehaviour>().Where(b => b.awoken))
                 {
                     PlayerLoop.Call(behaviour, "OnDestroy");
-                    behaviour.coroutines.Clear();
+                    behaviour.StopAllCoroutines();
                 }
                 go.components.ForEach(c => c.destroyed = true);
                 go.destroyed = true;
@@ -111,7 +111,7 @@ namespace UnityEngine
                 // Deactivating stops the coroutines of every behaviour below.
                 foreach (var behaviour in Subtree().SelectMany(g => g.components).OfType<MonoBehaviour>())
                 {
-                    behaviour.coroutines.Clear();
+                    behaviour.StopAllCoroutines();
                 }
             }
         }
