@@ -120,7 +120,7 @@ public static class GameScene
         }
         Set(list.GetComponent<AchiveViewsList>(), "_achiveModels", models, "_achiveViews", views.ToArray(), "viewsParent", list.transform);
 
-        var languages = Make("Languages", canvas, typeof(SelectLangPanel));
+        var languages = Make("Languages", canvas, typeof(SelectLangPanel), typeof(ToggleGroup));
         Set(languages.GetComponent<SelectLangPanel>(), "_engToggle", Toggle("English", languages), "_rusToggle", Toggle("Russian", languages),
             "_korToggle", Toggle("Korean", languages), "_jpnToggle", Toggle("Japanese", languages));
         Make("ButtonsSoundManager", null, typeof(AudioSource), typeof(ButtonsSoundManager));
@@ -160,7 +160,12 @@ public static class GameScene
         return button.GetComponent<Button>();
     }
 
-    private static Toggle Toggle(string name, GameObject panel) => Make(name, panel.transform, typeof(Toggle)).GetComponent<Toggle>();
+    private static Toggle Toggle(string name, GameObject panel)
+    {
+        var toggle = Make(name, panel.transform, typeof(Toggle)).GetComponent<Toggle>();
+        toggle.group = panel.GetComponent<ToggleGroup>();
+        return toggle;
+    }
 
     /// <summary>Runs one command line and returns what it prints.</summary>
     public static string Command(string line)
@@ -174,16 +179,19 @@ public static class GameScene
                 button?.onClick.Invoke();
                 return button == null ? "no active button " + words[1] : string.Empty;
             case "toggle" when words.Length == 2:
-                UnityEngine.Object.FindObjectsOfType<Toggle>().First(t => t.name == words[1]).isOn = true;
+                var toggle = UnityEngine.Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.name == words[1]);
+                toggle?.isOn = true;
+                return toggle == null ? "no toggle " + words[1] : string.Empty;
+            case "tap" when words.Length == 3 && float.TryParse(words[1], culture, out var x) && float.TryParse(words[2], culture, out var z):
+                SingletonMonobeh<Character>.Instance.OnClick(new Vector3(x, 0, z));
                 return string.Empty;
-            case "tap" when words.Length == 3:
-                SingletonMonobeh<Character>.Instance.OnClick(new Vector3(float.Parse(words[1], culture), 0, float.Parse(words[2], culture)));
+            case "key" when words.Length == 2 && Enum.TryParse(words[1], out KeyCode key):
+                PlayerLoop.Frame(key);
                 return string.Empty;
             case "key" when words.Length == 2:
-                PlayerLoop.Frame(Enum.Parse<KeyCode>(words[1]));
-                return string.Empty;
-            case "wait" when words.Length == 2:
-                PlayerLoop.Run(float.Parse(words[1], culture));
+                return "no key " + words[1];
+            case "wait" when words.Length == 2 && float.TryParse(words[1], culture, out var seconds):
+                PlayerLoop.Run(seconds);
                 return string.Empty;
             case "show":
                 return Show();

@@ -206,6 +206,8 @@ public class JobTests
         Assert.Equal("НАЧАТЬ ИСТОРИЮ", Scene.Text("PlayLabel"));
         Scene.Do("toggle English");
         Assert.Equal("BEGIN STORY", Scene.Text("PlayLabel"));
+        Scene.Do("toggle Russian");
+        Assert.Equal("НАЧАТЬ ИСТОРИЮ", Scene.Text("PlayLabel"));
     }
 
     [Fact]

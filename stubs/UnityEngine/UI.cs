@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI (UnityEngine.UI: Text, Image, Slider, Button, Toggle) and its events
+// Stand-in for Unity's UI (UnityEngine.UI: Text, Image, Slider, Button, Toggle, ToggleGroup) and its events
 // (UnityEngine.Events): plain.
 using System;
 using System.Collections.Generic;
@@ -61,8 +61,20 @@ namespace UnityEngine.UI
     {
         public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
         private bool _isOn;
+        private ToggleGroup _group;
 
-        /// <summary>A change fires onValueChanged.</summary>
+        public ToggleGroup group
+        {
+            get => _group;
+            set
+            {
+                _group?.toggles.Remove(this);
+                _group = value;
+                _group?.toggles.Add(this);
+            }
+        }
+
+        /// <summary>A change fires onValueChanged; turning on first turns off the others of its group.</summary>
         public bool isOn
         {
             get => _isOn;
@@ -71,9 +83,19 @@ namespace UnityEngine.UI
                 if (_isOn != value)
                 {
                     _isOn = value;
+                    if (value && _group != null)
+                    {
+                        _group.toggles.FindAll(t => t != this).ForEach(t => t.isOn = false);
+                    }
                     onValueChanged.Invoke(value);
                 }
             }
         }
+    }
+
+    /// <summary>Of its toggles, at most one is on.</summary>
+    public class ToggleGroup : Behaviour
+    {
+        internal readonly List<Toggle> toggles = new List<Toggle>();
     }
 }
