@@ -125,8 +125,8 @@ public class Tentacle : MonoBehaviour, System.IComparable
         }
         if (tentacle._damaged)
         {
-            return 1;
+            return -1;
         }
-        return -1;
+        return 1;
     }
 }

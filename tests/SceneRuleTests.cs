@@ -87,6 +87,26 @@ public class SceneRuleTests
     }
 
     [Fact]
+    public void HealthyTentaclesSurfaceBeforeTheWoundedOne()
+    {
+        Scene.Load();
+        Scene.Do("click Play");
+        var boyOn = Scene.SwimToSafety();
+        Scene.ShootAndWait(Scene.Squares.First(s => s != boyOn && s.Tentacle == null));
+        Scene.SwimToSafety();
+        var wounded = Scene.Squares.First(s => s.Tentacle != null);
+        Scene.Tap(wounded);
+        var surfaced = new System.Collections.Generic.List<Square>();
+        Scene.WaitUntil(() =>
+        {
+            surfaced.AddRange(UnityEngine.Object.FindObjectsOfType<Tentacle>().Select(t => t.Square).Except(surfaced));
+            return Scene.Boy.State == BoyState.WaitForSwim;
+        });
+        Assert.Equal(2, surfaced.Count);
+        Assert.Equal(wounded, surfaced.Last());
+    }
+
+    [Fact]
     public void WithoutAReceiptTheHelmetIsForSaleAndALateReceiptIsNotChecked()
     {
         Scene.Load();
