@@ -46,6 +46,7 @@ public class AchiveView : MonoBehaviour
         // This removes every listener on these buttons, including any added outside this class.
         _equip.onClick.RemoveAllListeners();
         _unequip.onClick.RemoveAllListeners();
+        if (_achiveCondition != null) _achiveCondition.OnUpdate -= UpdateFromCondition;
     }
 
     private void Equip()
@@ -68,10 +69,11 @@ public class AchiveView : MonoBehaviour
     public void SetAchiveCondition(AchiveCondition achiveCondition)
     {
         Debug.Log(achiveCondition.Name);
+        if (_achiveCondition != null) _achiveCondition.OnUpdate -= UpdateFromCondition;
         _achiveCondition = achiveCondition;
         UpdateFromCondition();
-        // Subscribing happens after the first refresh. Each call adds another handler to the
-        // condition.
+        // Subscribing happens after the first refresh. The previous condition's handler was
+        // removed above, so the view follows only this condition.
         achiveCondition.OnUpdate += UpdateFromCondition;
     }
     private void UpdateFromCondition()

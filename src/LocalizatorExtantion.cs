@@ -153,8 +153,8 @@ public static class LocalizatorExtantion
 		{ "6_DESC_nightmare_diver", "Playストアから購入する" },
 		{ "HARUNA", "榛名" },
 		{ "ACHIEVEMENTS", "トロフィー" },
-		{ "EQUIP", "脱ぐ" },
-		{ "UNEQUIP", "被る" }
+		{ "EQUIP", "被る" },
+		{ "UNEQUIP", "脱ぐ" }
 	};
 	/// <summary>
 	/// Until SetLocale runs, this holds the enum default, which CurrentLocale maps to English.

@@ -24,6 +24,7 @@ public class TextLocalizer : MonoBehaviour
     {
         _textKey = textKey;
         OnValidate();
+        Localize();
     }
 
     private void OnValidate()

@@ -208,6 +208,8 @@ public class JobTests
         Assert.Equal("BEGIN STORY", Scene.Text("PlayLabel"));
         Scene.Do("toggle Russian");
         Assert.Equal("НАЧАТЬ ИСТОРИЮ", Scene.Text("PlayLabel"));
+        UnityEngine.Object.FindObjectsOfType<TextLocalizer>().Single(t => t.name == "AchievementsTitle").SetNewTextKey("RECORDS");
+        Assert.Equal("РЕКОРДЫ", Scene.Text("AchievementsTitle"));
     }
 
     [Fact]
