@@ -63,7 +63,7 @@ public class AchiveCondition
     /// This is not capped, so 15 of 10 gives 150. A target of 0 gives Infinity or NaN instead of
     /// throwing.
     /// </summary>
-    public float PercentCompleted => ((float)_intValuePrefs.Value / (float)_conditionValue) * 100;
+    public float PercentCompleted => ((float)_intValuePrefs.Value / _conditionValue) * 100;
 
     public void SetAchive(PlayGamesAchievement achievement)
     {

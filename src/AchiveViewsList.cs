@@ -35,7 +35,7 @@ public class AchiveViewsList : SingletonMonobeh<AchiveViewsList>
         var achives = new IAchievement[7];
         for (int i = 0; i < achives.Length; i++)
         {
-            achives[i] = new Achievement(_achiveModels[i].id, UnityEngine.Random.Range(0f, 100f), UnityEngine.Random.Range(0, 2) == 0 ? true : false, false, new DateTime());
+            achives[i] = new Achievement(_achiveModels[i].id, UnityEngine.Random.Range(0f, 100f), UnityEngine.Random.Range(0, 2) == 0, false, new DateTime());
             _achiveViews[i].SetAchive(achives[i]);
         }
     }

@@ -73,7 +73,7 @@ public class SelectLangPanel : MonoBehaviour
     private void SetLocale(SystemLanguage lang)
     {
         LocalizatorExtantion.SetLocale(lang);
-        PlayerPrefs.SetInt(_key, (int)(lang));
+        PlayerPrefs.SetInt(_key, (int)lang);
     }
 
     private void SetRus(bool val)
