@@ -115,10 +115,7 @@ public class ScoresController : SingletonMonobeh<ScoresController>
 
         // The cast assumes every entry from this platform is a PlayGamesAchievement; any other
         // type would throw here.
-        PlayGamesAchievement[] playGamesAchievements = Array.ConvertAll<IAchievement, PlayGamesAchievement>(achievements, delegate (IAchievement item)
-        {
-            return (PlayGamesAchievement)item;
-        });
+        PlayGamesAchievement[] playGamesAchievements = Array.ConvertAll(achievements, item => (PlayGamesAchievement)item);
 
         _achiveChecker.SetAchivesFromService(playGamesAchievements);
     }
