@@ -4,8 +4,6 @@ namespace Com.Google.Android.Gms.Games.Stats
 
     /// <summary>
     /// <para>Result delivered when loading player stats.</para>
-    /// </summary>
-    /// <summary>
     /// <para>Player stats for the currently signed in player.</para>
     /// </summary>
     public interface Stats_LoadPlayerStatsResult : Com.Google.Android.Gms.Common.Api.Result
