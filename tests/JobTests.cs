@@ -26,7 +26,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job01_StartLocalizesLabelsAndShowsTheStoredRecord()
+    public void StartLocalizesLabelsAndShowsTheStoredRecord()
     {
         Scene.Load(() => PlayerPrefs.SetInt("maxScore", 42));
         Assert.Equal("BEGIN STORY", Scene.Text("PlayLabel"));
@@ -35,7 +35,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_BeginAStory()
+    public void BeginAStory()
     {
         Scene.Load();
         Scene.Do("click Play");
@@ -47,7 +47,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_SwimToANeighbour()
+    public void SwimToANeighbour()
     {
         Scene.Load();
         Scene.Do("click Play", "tap 3 2", "wait 1");
@@ -61,7 +61,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_AHitScoresWithThePopUp()
+    public void AHitScoresWithThePopUp()
     {
         Scene.Load();
         Scene.HitOnce();
@@ -72,7 +72,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_TheOctopusTurn()
+    public void TheOctopusTurn()
     {
         Scene.Load();
         Scene.Do("click Play");
@@ -91,7 +91,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_AStrikeOnTheBoysSquareKillsHim()
+    public void AStrikeOnTheBoysSquareKillsHim()
     {
         Scene.Load();
         Scene.Do("click Play");
@@ -117,7 +117,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_ARecordIsStoredReportedAndSurvivesARestart()
+    public void ARecordIsStoredReportedAndSurvivesARestart()
     {
         Scene.Load();
         Scene.HitOnce();
@@ -131,7 +131,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_TheAchievementListShowsAndFollowsTheStats()
+    public void TheAchievementListShowsAndFollowsTheStats()
     {
         Scene.Load(() => PlayerPrefs.SetInt("totalScores", 50));
         Assert.Equal("Fall", Scene.Text("Title1"));
@@ -146,7 +146,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_AchievementsAndTheRecordSyncWithPlayGames()
+    public void AchievementsAndTheRecordSyncWithPlayGames()
     {
         Scene.Load(() =>
         {
@@ -163,7 +163,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_EquipAndUnequipASet()
+    public void EquipAndUnequipASet()
     {
         Scene.Load(() => PlayerPrefs.SetInt("totalHits", 1));
         Assert.Equal("Default", Scene.Text("Wears"));
@@ -178,7 +178,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_AReceiptUnlocksTheHelmet()
+    public void AReceiptUnlocksTheHelmet()
     {
         Scene.Load(() => CodelessIAPStoreListener.Instance.GetProduct("nightmare_diver").receipt = "receipt");
         Scene.Do("wait 0.1");
@@ -189,14 +189,14 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_RecordsOpensTheLeaderboard()
+    public void RecordsOpensTheLeaderboard()
     {
         Scene.Load();
         Assert.Contains("Leaderboard " + GPGSIds.leaderboard_maximum_score, Console(() => Scene.Do("click Records")));
     }
 
     [Fact]
-    public void Job13_TheLanguageSwitchesEveryTextAndIsRestored()
+    public void TheLanguageSwitchesEveryTextAndIsRestored()
     {
         Scene.Load();
         Scene.Do("toggle Russian");
@@ -213,7 +213,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_ButtonsClickWithARandomPitch()
+    public void ButtonsClickWithARandomPitch()
     {
         Scene.Load();
         var sound = UnityEngine.Object.FindObjectOfType<ButtonsSoundManager>().GetComponent<AudioSource>();
@@ -224,7 +224,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_SpaceSavesAScreenshot()
+    public void SpaceSavesAScreenshot()
     {
         Scene.Load();
         const string path = "SCREENS/1080_1920_Game_.png";
@@ -237,7 +237,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_OpacityFollowsTheTargetsHeight()
+    public void OpacityFollowsTheTargetsHeight()
     {
         Scene.Load();
         Scene.Boy.transform.position = new Vector3(0, -0.5f, 0);
@@ -246,7 +246,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17_TheCardShowcase()
+    public void TheCardShowcase()
     {
         Scene.Load();
         var list = SingletonMonobeh<AchiveViewsList>.Instance;
@@ -265,7 +265,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job18_SingletonFindsTheOneObjectAndFiresEachHandlerOnce()
+    public void SingletonFindsTheOneObjectAndFiresEachHandlerOnce()
     {
         Scene.Load();
         var before = SingletonMonobeh<GameManager>.Instance;
